@@ -5,7 +5,7 @@ namespace LinkToPCDLL.API
     public class clsLinkToPCBDll_API
     {
         [DllImport("PCBDll.dll")]
-        public static extern  int SendCommand(string Command, int CmdLen, int WaitTime, string Res);
+        public static extern  int SendCommand(string Command, int CmdLen, int WaitTime, System.Text.StringBuilder Res);
         //----------------------------------------------
         // 函  数：OpenCom
         // 功  能：连接卡机
@@ -62,7 +62,7 @@ namespace LinkToPCDLL.API
         // 返回值：成功为0
         //----------------------------------------------
         [DllImport("PCBDll.dll")]
-        public static extern  int Read(byte CodeNum, string Res, ref int Status, int WaitTime);
+        public static extern  int Read(byte CodeNum, System.Text.StringBuilder Res, ref int Status, int WaitTime);
         //----------------------------------------------
         // 函  数：SettingTrackBuf
         // 功  能：将磁轨内的数据写入磁卡机内存
